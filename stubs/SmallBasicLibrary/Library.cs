@@ -130,6 +130,7 @@ namespace Microsoft.SmallBasic.Library.Internal
 {
     public static class SmallBasicApplication
     {
+        // Nothing to set up: the window is made when the program first uses it.
         public static void BeginProgram() { }
 
         // Handles the window's clicks and the timer's ticks until the window is closed; then the program's
