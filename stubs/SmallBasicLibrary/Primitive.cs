@@ -22,7 +22,7 @@ namespace Microsoft.SmallBasic.Library
         static Primitive Of(bool truth) => truth ? "True" : "False";
 
         internal bool IsNumber => decimal.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
-        internal decimal Number => IsNumber ? decimal.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture) : 0;
+        internal decimal Number => decimal.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var number) ? number : 0;
         internal int Count => items?.Count ?? 0;
 
         public override string ToString() => text ?? "";
